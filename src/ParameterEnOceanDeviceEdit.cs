@@ -421,7 +421,7 @@ namespace VelraLix.Model
                 crawler.ReadFromDevice(995);
                 crawler.ReadFromDevice(993);
                 crawler.ReadFromDevice(994);
-                byte msr = crawler.ReadFromDevice<Byte>((UInt16)995, this.SubId);
+                byte msr = crawler.ReadFromDevice<Byte>((UInt16)995, SubId);
                 UInt32 MeasurType1 = (UInt32)((msr >> 0) & 0xF);
                 UInt32 MeasurType2 = (UInt32)((msr >> 4) & 0xF);
 

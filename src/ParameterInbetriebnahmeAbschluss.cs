@@ -5,7 +5,6 @@ namespace VelraLix.Model
     using HERMES.Interface;
     using VelraLix.Generic;
     using VelraLix.Properties;
-    using VelraLix.UserControls;
     using System.Windows.Controls;
     using System.Windows;
     using System.Resources;

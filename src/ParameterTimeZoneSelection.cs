@@ -382,14 +382,15 @@ namespace VelraLix.Model
 
         /// <summary>
         /// Starts from the Windows zones held in TimeZoneSelection and keeps only those that
-        /// TZConvert maps to an IANA name under the "001" territory. ianaTimeZones.timeZoneInfo and
-        /// IanaTimeZone are filled together, so their indices stay aligned; WriteToDevice relies on
-        /// this.
+        /// TZConvert maps to an IANA name under the "001" territory. ianaTimeZones starts empty, and its
+        /// timeZoneInfo and IanaTimeZone are filled together, so their indices stay aligned;
+        /// WriteToDevice relies on this.
         /// </summary>
         public ParameterTimeZoneSelection()
         {
             timeZones = new TimeZoneSelection();
             ianaTimeZones = new TimeZoneSelection();
+            ianaTimeZones.timeZoneInfo.Clear();
             List<ParameterValueState> parameterValueStates = new List<ParameterValueState>();
             foreach (var timezone in timeZones.timeZoneInfo)
             {

@@ -416,9 +416,8 @@ namespace VelraLix.Model
                 crawler.ReadFromDevice(995);
                 crawler.ReadFromDevice(993);
                 crawler.ReadFromDevice(994);
-                // The status byte is read with this.SubId, not the SubId argument, so the
-                // identifier-derived index is not used for this read.
-                var readOnlyParameterEnOceanDeviceStatus = crawler.ReadFromDevice<byte>(995, this.SubId);
+                // The status byte is read at the slot index the identifier selects.
+                var readOnlyParameterEnOceanDeviceStatus = crawler.ReadFromDevice<byte>(995, SubId);
                 // The low nibble holds the first measurement type and the high nibble the second.
                 // For example 0x42 gives type 2 and type 4.
                 UInt32 measurement1Type = readOnlyParameterEnOceanDeviceStatus & 0x0Fu;

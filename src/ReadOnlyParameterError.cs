@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using VelraLix.Generic;
-using VelraLix.Utils;
 using HERMES.Interface;
 
 namespace VelraLix.Model
@@ -71,7 +70,7 @@ namespace VelraLix.Model
 
         /// <summary>
         /// The date and time are packed in 32 bits: year-2000 in bits 0-6, month in 7-10, day in
-        /// 11-15, minutes in 16-21, hour in 22-26. For example 0x03C6A90C decodes to 13.02.2012
+        /// 11-15, minutes in 16-21, hour in 22-26. For example 0x03C6A90C decodes to 21.02.2012
         /// 15:06.
         /// </summary>
         private string GetErrorDTString(uint DT)

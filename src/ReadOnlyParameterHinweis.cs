@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using VelraLix.Generic;
-using VelraLix.Utils;
 using HERMES.Interface;
 
 namespace VelraLix.Model

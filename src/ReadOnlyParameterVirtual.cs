@@ -252,9 +252,8 @@ namespace VelraLix.Model
             {
                 crawler.ReadFromDevice((UInt16)987);
 
-                // The ID lookup uses this item's own SubId property, not the slot index passed as
-                // the parameter, so the slot number selects nothing here.
-                uint sensorId = crawler.ReadFromDevice<uint>((UInt16)987, (UInt16)this.SubId);
+                // The ID is read at the slot index passed in.
+                uint sensorId = crawler.ReadFromDevice<uint>((UInt16)987, SubId);
 
                 if (sensorId > 0)
                 {
@@ -359,9 +358,8 @@ namespace VelraLix.Model
                 crawler.ReadFromDevice((UInt16)993);
                 crawler.ReadFromDevice((UInt16)994);
 
-                // As with the ID, the type byte is indexed by this item's SubId property, not by
-                // the slot parameter.
-                byte devtype = crawler.ReadFromDevice<byte>(995, (UInt16)this.SubId);
+                // As with the ID, the type byte is read at the slot index passed in.
+                byte devtype = crawler.ReadFromDevice<byte>(995, SubId);
                 
                 // The low nibble is the first type and the high nibble the second; for example
                 // 0x21 gives first type 1 and second type 2.
