@@ -382,9 +382,9 @@ namespace VelraLix.Model
 
         /// <summary>
         /// Starts from the Windows zones held in TimeZoneSelection and keeps only those that
-        /// TZConvert maps to an IANA name under the "001" territory. ianaTimeZones starts empty, and its
-        /// timeZoneInfo and IanaTimeZone are filled together, so their indices stay aligned;
-        /// WriteToDevice relies on this.
+        /// TZConvert maps to an IANA name under the "001" territory. ianaTimeZones starts empty,
+        /// and its timeZoneInfo and IanaTimeZone are filled together, so their indices stay
+        /// aligned; WriteToDevice relies on this.
         /// </summary>
         public ParameterTimeZoneSelection()
         {

@@ -100,14 +100,18 @@ namespace VelraLix.Tests
             Model.Model model = LadeModel(Temperatur + Stufe
                 + "<ParameterBase xsi:type=\"ParameterFloat\"><Name>Fehlt</Name><ParaId>7777</ParaId></ParameterBase>"
                 + "<ParameterBase xsi:type=\"ParameterFloat\"><Name>ZuWeit</Name><ParaId>550</ParaId><SubId>1</SubId></ParameterBase>"
-                + "<ParameterBase xsi:type=\"ReadOnlyParameterError\"><Name>Fehlerstapel</Name><ParaId>987</ParaId><SubId>9</SubId></ParameterBase>");
+                + "<ParameterBase xsi:type=\"ReadOnlyParameterError\"><Name>Fehlerstapel</Name><ParaId>987</ParaId><SubId>9</SubId></ParameterBase>"
+                + "<ParameterBase xsi:type=\"ParameterFloat\"><Name>Abhaengig</Name><ParaId>524</ParaId><VisibilityDependency><ParameterVisibilityDependency>"
+                + "<Identifier>Fehlt</Identifier><ParaId>7777</ParaId></ParameterVisibilityDependency></VisibilityDependency></ParameterBase>");
             ParameterMultiState stufe = Eintrag<ParameterMultiState>(model, "Stufe");
             ParameterFloat temperatur = Eintrag<ParameterFloat>(model, "Temperatur");
 
             Verbinde(model);
 
-            Assert.Equal(new[] { "Temperatur", "Stufe", "Fehlerstapel" }, model.CompleteParameterList.Select(x => x.Name));
+            Assert.Equal(new[] { "Temperatur", "Stufe", "Fehlerstapel", "Abhaengig" }, model.CompleteParameterList.Select(x => x.Name));
             Assert.True(WarteBis(() => stufe.Value == "Stufe 2" && temperatur.RawValue == "21.5" && !stufe.IsElementEnabled && !temperatur.IsElementVisible));
+            // Eine Abhängigkeit auf einen Parameter, den das Gerät nicht hat, verwirft den Eintrag im Zyklus.
+            Assert.True(WarteBis(() => model.CompleteParameterList.Count == 3));
         }
 
         [Theory]
