@@ -116,8 +116,7 @@ namespace VelraLix.Model
         {
             if (Device != null)
             {
-                ushort paraid = 0;
-                ushort subid = 0;
+                ParameterBase aktuellerParameter = null;
                 try
                 {
 
@@ -126,8 +125,7 @@ namespace VelraLix.Model
                     foreach (ParameterBase responseDateTimeCrawler in CompleteParameterList)
                     {
                         string name = responseDateTimeCrawler.Name;
-                        paraid = responseDateTimeCrawler.ParaId;
-                        subid = responseDateTimeCrawler.SubId;
+                        aktuellerParameter = responseDateTimeCrawler;
                         responseDateTimeCrawler.ReadFromDevice(Device, ParaCrawler);
 
 
@@ -169,13 +167,7 @@ namespace VelraLix.Model
                 catch (Exception ex)
                 {
                     UpdateProcessDataTimer.Start();
-                    foreach (ParameterBase para in CompleteParameterList)
-                    {
-                        if (paraid == para.ParaId && subid == para.SubId)
-                        {
-                            CompleteParameterList.Remove(para);
-                        }
-                    }
+                    CompleteParameterList.Remove(aktuellerParameter);
                 }
             }
             else

@@ -84,58 +84,32 @@ namespace VelraLix.Model
             {
                 crawler.ReadFromDevice(552);
                 float temperatur;
-                // If parsing fails, temperatur is 0 and takes the non-positive branch below.
+                // If parsing fails, temperatur is 0.
                 float.TryParse(crawler.RawValue(552, 0), out temperatur);
                 // 16.16 fixed point: the upper 16 bits hold the whole degrees rounded down, the
                 // lower 16 bits the fraction.
                 int tvorKomma = (int)(temperatur * 65536);
                 int vKommaIntLow = (int)(tvorKomma & 0xFFFF0000);
                 int vKommaFracLow = tvorKomma & 0x0000FFFF;
-                if (temperatur > 0)
+                // The top two fraction bits pick a quarter. Below .25 goes to .0, .25 to .75 goes
+                // to .5, and .75 or more goes to the next whole degree, for every sign. Examples:
+                // 21.3 has fraction 0x4CCC, quarter 0x4000, so 21.5; -3.3 floors to -4 with
+                // fraction .7, quarter 0x8000, so -3.5.
+                switch (vKommaFracLow & 0xC000)
                 {
-                    // The top two fraction bits pick a quarter. Below .25 goes to .0, .25 to .75
-                    // goes to .5, and .75 or more goes to the next whole degree. Example: 21.3 has
-                    // fraction 0x4CCC, quarter 0x4000, so 21.5.
-                    switch (vKommaFracLow & 0xC000)
-                    {
-                        case 0x0000: 
-                            vKommaFracLow = 0; 
-                            break;
-                        case 0x4000: 
-                            vKommaFracLow = 0x8000; 
-                            break;
-                        case 0x8000: 
-                            vKommaFracLow = 0x8000; 
-                            break;
-                        case 0xC000: 
-                            vKommaFracLow = 0; 
-                            vKommaIntLow += 0x00010000; 
-                            break;
-                    }
-                }
-                else
-                {
-                    // Zero and negative values use a different mapping from the floored integer
-                    // part. Quarters 0x0000 and 0x4000 also drop one whole degree, while 0x8000
-                    // and 0xC000 keep it. Example: -3.3 floors to -4 with fraction .7, giving
-                    // -3.5.
-                    switch (vKommaFracLow & 0xC000)
-                    {
-                        case 0x0000: 
-                            vKommaFracLow = 0;
-                            vKommaIntLow -= 65536;
-                            break;
-                        case 0x4000: 
-                            vKommaFracLow = 0x8000;
-                            vKommaIntLow -= 65536;
-                            break;
-                        case 0x8000: 
-                            vKommaFracLow = 0x8000;
-                            break;
-                        case 0xC000: 
-                            vKommaFracLow = 0; 
-                            break;
-                    }
+                    case 0x0000: 
+                        vKommaFracLow = 0; 
+                        break;
+                    case 0x4000: 
+                        vKommaFracLow = 0x8000; 
+                        break;
+                    case 0x8000: 
+                        vKommaFracLow = 0x8000; 
+                        break;
+                    case 0xC000: 
+                        vKommaFracLow = 0; 
+                        vKommaIntLow += 0x00010000; 
+                        break;
                 }
                 temperatur = ((float)vKommaIntLow + (float)vKommaFracLow) / 65536;
                 // Formatted with the inherited Format string.

@@ -142,6 +142,7 @@ namespace VelraLix.Model
                 case "Aussenfilter":
                 case "FilterRaum":
                 case "Raumfilter":
+                case "WebserverReset":
                     // These write with SubId, whereas Werkseinstellung writes without one.
                     dev.Parameters[ParaId].WriteToDevice(this.RawValue, SubId);
                     break;

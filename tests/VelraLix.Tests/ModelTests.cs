@@ -101,17 +101,20 @@ namespace VelraLix.Tests
                 + "<ParameterBase xsi:type=\"ParameterFloat\"><Name>Fehlt</Name><ParaId>7777</ParaId></ParameterBase>"
                 + "<ParameterBase xsi:type=\"ParameterFloat\"><Name>ZuWeit</Name><ParaId>550</ParaId><SubId>1</SubId></ParameterBase>"
                 + "<ParameterBase xsi:type=\"ReadOnlyParameterError\"><Name>Fehlerstapel</Name><ParaId>987</ParaId><SubId>9</SubId></ParameterBase>"
-                + "<ParameterBase xsi:type=\"ParameterFloat\"><Name>Abhaengig</Name><ParaId>524</ParaId><VisibilityDependency><ParameterVisibilityDependency>"
+                + "<ParameterBase xsi:type=\"ParameterGroup\"><Name>Gruppe</Name></ParameterBase>"
+                + "<ParameterBase xsi:type=\"ParameterFloat\"><Name>Abhaengig</Name><VisibilityDependency><ParameterVisibilityDependency>"
                 + "<Identifier>Fehlt</Identifier><ParaId>7777</ParaId></ParameterVisibilityDependency></VisibilityDependency></ParameterBase>");
             ParameterMultiState stufe = Eintrag<ParameterMultiState>(model, "Stufe");
             ParameterFloat temperatur = Eintrag<ParameterFloat>(model, "Temperatur");
 
             Verbinde(model);
 
-            Assert.Equal(new[] { "Temperatur", "Stufe", "Fehlerstapel", "Abhaengig" }, model.CompleteParameterList.Select(x => x.Name));
+            Assert.Equal(new[] { "Temperatur", "Stufe", "Fehlerstapel", "Gruppe", "Abhaengig" }, model.CompleteParameterList.Select(x => x.Name));
             Assert.True(WarteBis(() => stufe.Value == "Stufe 2" && temperatur.RawValue == "21.5" && !stufe.IsElementEnabled && !temperatur.IsElementVisible));
-            // Eine Abhängigkeit auf einen Parameter, den das Gerät nicht hat, verwirft den Eintrag im Zyklus.
-            Assert.True(WarteBis(() => model.CompleteParameterList.Count == 3));
+            // Eine Abhängigkeit auf einen Parameter, den das Gerät nicht hat, verwirft im Zyklus nur
+            // diesen Eintrag, nicht die Gruppe mit derselben ParaId 0.
+            Assert.True(WarteBis(() => model.CompleteParameterList.All(x => x.Name != "Abhaengig")));
+            Assert.Equal(new[] { "Temperatur", "Stufe", "Fehlerstapel", "Gruppe" }, model.CompleteParameterList.Select(x => x.Name));
         }
 
         [Theory]
@@ -142,13 +145,15 @@ namespace VelraLix.Tests
                 "<ParameterBase xsi:type=\"ParameterFloat\"><Name>Float</Name><ParaId>92</ParaId><SubId>4</SubId></ParameterBase>"
                 + "<ParameterBase xsi:type=\"ParameterBinary\"><Name>Binaer</Name><ParaId>229</ParaId></ParameterBase>"
                 + "<ParameterBase xsi:type=\"ParameterMultiState\"><Name>Auswahl</Name><ParaId>522</ParaId></ParameterBase>"
-                + "<ParameterBase xsi:type=\"ParameterString\"><Name>Text</Name><ParaId>94</ParaId></ParameterBase>");
+                + "<ParameterBase xsi:type=\"ParameterString\"><Name>Text</Name><ParaId>94</ParaId></ParameterBase>"
+                + "<ParameterBase xsi:type=\"ParameterVirtualMultiState\"><Name>Reset</Name><ParaId>250</ParaId><SubId>2</SubId><Identifier>WebserverReset</Identifier></ParameterBase>");
             Device dev = Verbinde(model);
 
             model.CompleteParameterList[0].RawValue = "45";
             model.CompleteParameterList[1].RawValue = "1";
             model.CompleteParameterList[2].RawValue = "4";
             ((ParameterString)model.CompleteParameterList[3]).SelectedValue = "VLX2026B0002";
+            model.CompleteParameterList[4].RawValue = "1";
             foreach (EditableParameterBase para in model.CompleteParameterList.ToList())
             {
                 model.WriteParameterToDevice(para);
@@ -158,6 +163,7 @@ namespace VelraLix.Tests
             Assert.Equal("1", dev.Parameters[229].ReadFromDevice<string>(0));
             Assert.Equal("4", dev.Parameters[522].ReadFromDevice<string>(0));
             Assert.Equal("VLX2026B0002", dev.Parameters[94].ReadFromDevice<string>(0));
+            Assert.Equal("1", dev.Parameters[250].ReadFromDevice<string>(2));
         }
 
         [Fact]
