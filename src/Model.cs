@@ -167,7 +167,10 @@ namespace VelraLix.Model
                 catch (Exception ex)
                 {
                     UpdateProcessDataTimer.Start();
-                    CompleteParameterList.Remove(aktuellerParameter);
+                    // Nach dem Hochladen der Werkseinstellungen ist das Gerät getrennt; dann bleibt
+                    // der Eintrag.
+                    if (Device != null)
+                        CompleteParameterList.Remove(aktuellerParameter);
                 }
             }
             else
@@ -404,6 +407,10 @@ namespace VelraLix.Model
             factorySettingsUpdateProgress.State = FactorySettingsUpdateState.RESTARTING_DEVICE;
             OnFactoryDatasetUploadProgressChange(factorySettingsUpdateProgress, EventArgs.Empty);
 
+            // Der Zyklus sieht das Gerät als getrennt, bevor es getrennt wird.
+            Device verbundenesGeraet = Device;
+            Device = null;
+
             while (ParaInterface.Devices.Count > 0)
             {
                 ParaInterface.Devices[0].Parameters[28].WriteToDevice<UInt32>(0x14124994);
@@ -411,11 +418,10 @@ namespace VelraLix.Model
             }
 
 
-            if (Device != null)
+            if (verbundenesGeraet != null)
             {
-                Device.Disconnect();
+                verbundenesGeraet.Disconnect();
             }
-            Device = null;
 
             return true;
         }
@@ -458,10 +464,11 @@ namespace VelraLix.Model
         public static Model ReadFromFile(string path)
         {
             Model newModel = new Model();
+            FileStream readFileStream = null;
 
             try
             {
-                FileStream readFileStream = new FileStream(path, FileMode.Open, FileAccess.Read);
+                readFileStream = new FileStream(path, FileMode.Open, FileAccess.Read);
                 AesCryptoServiceProvider crypt = new AesCryptoServiceProvider();
                 crypt.BlockSize = 128;
                 crypt.KeySize = 256;
@@ -504,6 +511,11 @@ namespace VelraLix.Model
             {
 
                 return newModel;
+            }
+            finally
+            {
+                // Schließt die Datei auch, wenn das Lesen wirft.
+                readFileStream?.Close();
             }
 
             return newModel;

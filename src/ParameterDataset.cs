@@ -119,8 +119,14 @@ namespace VelraLix.Model
                            this.ProgressMax = 100;
                            this.ProgressValue = 0;
                            this.DatasetUploadVisibility = true;
-                           WriteDatasetToDevice(dev, openFileDialog.FileName);
-                           this.DatasetUploadVisibility = false;
+                           try
+                           {
+                               WriteDatasetToDevice(dev, openFileDialog.FileName);
+                           }
+                           finally
+                           {
+                               this.DatasetUploadVisibility = false;
+                           }
                         }
                         
                         
@@ -134,8 +140,8 @@ namespace VelraLix.Model
         }
 
         /// <summary>
-        /// Parameter 96 is set to "1" before the transfer and to "0" after it. An exception in
-        /// between leaves it at "1". If the file cannot be read, nothing is written.
+        /// Parameter 96 is set to "1" before the transfer and to "0" after it, also when a write
+        /// throws. If the file cannot be read, nothing is written.
         /// </summary>
         private void WriteDatasetToDevice(Device dev, String Filename)
         {
@@ -155,64 +161,70 @@ namespace VelraLix.Model
             }
 
 
-            if (tmp != null && dev != null)
+            try
             {
-                foreach (Parameter tmpPara in (tmp.Parameters.Values))
+                if (tmp != null && dev != null)
                 {
-                    Parameter tmpParaDev;
-                    if (dev.Parameters.TryGetValue(tmpPara.ParameterID, out tmpParaDev))
+                    foreach (Parameter tmpPara in (tmp.Parameters.Values))
                     {
-                        // A parameter is written only if the file marks it writable, it is not on
-                        // the excluded list, and it has a value for every SubId.
-                        if ((tmpPara.AccessModes & ParameterAccessMode.Write) != ParameterAccessMode.Unknown)
+                        Parameter tmpParaDev;
+                        if (dev.Parameters.TryGetValue(tmpPara.ParameterID, out tmpParaDev))
                         {
-                            if(tmpPara.Values == null)
+                            // A parameter is written only if the file marks it writable, it is not on
+                            // the excluded list, and it has a value for every SubId.
+                            if ((tmpPara.AccessModes & ParameterAccessMode.Write) != ParameterAccessMode.Unknown)
                             {
-                                ProgressValue += Amount;
-                                continue;
-                            }
-                            if (!IsValidParameterForTransfer(tmpPara.ParameterID))
-                            {
-                                ProgressValue += Amount;
-                                continue;
-                            }
-                            bool dirty = false;
-                            // A single null sub-value skips the whole parameter rather than
-                            // writing part of it.
-                            for (ushort i = 0; i < tmpPara.SubIDCount; i++)
-                            {
-                                if (tmpPara.Values[i] == null)
+                                if(tmpPara.Values == null)
                                 {
-                                    dirty = true;
+                                    ProgressValue += Amount;
+                                    continue;
                                 }
+                                if (!IsValidParameterForTransfer(tmpPara.ParameterID))
+                                {
+                                    ProgressValue += Amount;
+                                    continue;
+                                }
+                                bool dirty = false;
+                                // A single null sub-value skips the whole parameter rather than
+                                // writing part of it.
+                                for (ushort i = 0; i < tmpPara.SubIDCount; i++)
+                                {
+                                    if (tmpPara.Values[i] == null)
+                                    {
+                                        dirty = true;
+                                    }
+                                }
+                                if (dirty)
+                                {
+                                    ProgressValue += Amount;
+                                    continue;
+                                }
+                                tmpParaDev.WriteToDevice(tmpPara.Values);
+
+                                // Pauses 50 ms after each written parameter.
+                                Thread.Sleep(50);
+                                ProgressValue += Amount;
                             }
-                            if (dirty)
+                            else
                             {
                                 ProgressValue += Amount;
-                                continue;
-                            }
-                            tmpParaDev.WriteToDevice(tmpPara.Values);
-
-                            // Pauses 50 ms after each written parameter.
-                            Thread.Sleep(50);
-                            ProgressValue += Amount;
+                            }                        
+                            // Pumps Windows Forms messages so progress is drawn. This runs only for
+                            // parameters the device also has.
+                            Application.DoEvents();
                         }
                         else
                         {
                             ProgressValue += Amount;
-                        }                        
-                        // Pumps Windows Forms messages so progress is drawn. This runs only for
-                        // parameters the device also has.
-                        Application.DoEvents();
-                    }
-                    else
-                    {
-                        ProgressValue += Amount;
+                        }
                     }
                 }
+                ProgressValue = ProgressMax;
             }
-            ProgressValue = ProgressMax;
-            syncWrite.WriteToDevice("0", 0);
+            finally
+            {
+                syncWrite.WriteToDevice("0", 0);
+            }
         }
 
         /// <summary>

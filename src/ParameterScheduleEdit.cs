@@ -47,9 +47,8 @@ namespace VelraLix.Model
 
 		/// <summary>
 		/// Returns the day whose key is the first selected entry in ParameterStatesSelection, taken
-		/// from program 0 when Identifier is "Regelzeitprogramm" and from program 1 otherwise. If
-		/// no entry is selected, FirstOrDefault returns null and reading .Key throws. A key that
-		/// does not parse leaves keyNumber at 0.
+		/// from program 0 when Identifier is "Regelzeitprogramm" and from program 1 otherwise. With
+		/// no entry selected, or a key that does not parse, keyNumber stays 0.
 		/// </summary>
 		public ZeitprogrammTag ZeitprogrammAktuellerTag
 		{
@@ -57,7 +56,7 @@ namespace VelraLix.Model
 			{
 				uint keyNumber;
 
-				uint.TryParse(ParameterStatesSelection.FirstOrDefault(x => x.Selected).Key, out keyNumber);
+				uint.TryParse(ParameterStatesSelection.FirstOrDefault(x => x.Selected)?.Key, out keyNumber);
 
 				if (Identifier == "Regelzeitprogramm")
 				{

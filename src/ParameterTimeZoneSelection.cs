@@ -54,14 +54,12 @@ namespace VelraLix.Model
             RawValue = crawler.RawValue(ParaId, SubId);
         }
         /// <summary>
-        /// Nothing is written when no zone name contains RawValue. Matching uses Contains, not
-        /// equality, so the first zone whose name contains the text wins; for example
-        /// "America/Bahia" also matches "America/Bahia_Banderas".
+        /// Nothing is written when no zone name equals RawValue.
         /// </summary>
         public override void WriteToDevice(Device dev)
         {
             if (dev == null) return;
-            int germanIndex = ianaTimeZones.IanaTimeZone.FindIndex(x=>x.Contains(RawValue));
+            int germanIndex = ianaTimeZones.IanaTimeZone.FindIndex(x=>x == RawValue);
             if (germanIndex >= 0)
             {
                 // BaseUtcOffset ignores daylight saving. For example, a zone at UTC+01:00 sends 60

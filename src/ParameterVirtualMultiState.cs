@@ -171,10 +171,12 @@ namespace VelraLix.Model
                     {
                         try
                         {
-                            System.Diagnostics.Process p = new System.Diagnostics.Process();
-                            System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo(this.RawValue);
-                            p.StartInfo = info;
-                            p.Start();
+                            using (System.Diagnostics.Process p = new System.Diagnostics.Process())
+                            {
+                                System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo(this.RawValue);
+                                p.StartInfo = info;
+                                p.Start();
+                            }
                         }
                         catch
                         {
@@ -189,17 +191,18 @@ namespace VelraLix.Model
         {
 
             // Both strings are computed before the dispatcher is used. For HomeBetriebsart and
-            // HomeLuftstufe, CreateNameString also assigns RawValue on the calling thread, before
-            // the comparison below.
+            // HomeLuftstufe, CreateNameString also assigns RawValue on the calling thread, so the
+            // comparison below uses the value from before the read.
+            string alterRawValue = RawValue;
             string ValueString = CreateValueString(Identifier, dev, crawler);
             string NameString = CreateNameString(Identifier, dev, crawler);
             if (Application.Current != null)
             {
                 try
                 {
-                    // The VirtualValue notification is raised only when RawValue differs at this
-                    // point.
-                    if (RawValue != ValueString)
+                    // The VirtualValue notification is raised only when the read value differs
+                    // from RawValue before the read.
+                    if (alterRawValue != ValueString)
                     {
                         Application.Current.Dispatcher.Invoke(() =>
                         {

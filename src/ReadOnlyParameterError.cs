@@ -43,10 +43,10 @@ namespace VelraLix.Model
         {
             get
             {
-                // Split never returns null; a RawValue with fewer than three parts throws on the
-                // index access.
-                string[] items = RawValue.Split(new char[] { '|' });
-                if (items != null)
+                // Before the first read RawValue is null or empty; a RawValue with fewer than
+                // three parts shows UnknownErrorString.
+                string[] items = RawValue?.Split(new char[] { '|' });
+                if (items != null && items.Length >= 3)
 				{
 					UInt16 errorId = 0;
 					UInt16.TryParse(items[0], out errorId);

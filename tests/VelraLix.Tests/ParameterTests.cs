@@ -127,6 +127,12 @@ namespace VelraLix.Tests
             Assert.Equal("Filter wechseln  21.02.2012    15:06 Uhr", fehler.Value);
             fehler.RawValue = "12|4|0";
             Assert.Equal("Unbekannter Fehler", fehler.Value);
+            // Vor dem ersten Lesen: kein oder ein leerer Wert.
+            foreach (string leer in new[] { null, "" })
+            {
+                fehler.RawValue = leer;
+                Assert.Equal("Unbekannter Fehler", fehler.Value);
+            }
 
             ReadOnlyParameterHinweis hinweis = new ReadOnlyParameterHinweis { ParameterStates = Zustaende("2", "Filter prüfen"), RawValue = "2" };
             Assert.Equal("Filter prüfen", hinweis.Value);
@@ -156,6 +162,12 @@ namespace VelraLix.Tests
             Assert.Equal(NotifyCollectionChangedAction.Replace, meldung.Action);
             Assert.Equal(1, meldung.NewStartingIndex);
             Assert.Same(eintrag, meldung.NewItems[0]);
+
+            // Nach Clear meldet ein entfernter Eintrag nichts mehr.
+            liste.Clear();
+            meldung = null;
+            eintrag.RawValue = "2";
+            Assert.Null(meldung);
         }
     }
 }

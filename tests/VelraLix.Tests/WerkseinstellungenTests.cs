@@ -24,7 +24,11 @@ namespace VelraLix.Tests
         [Fact]
         public void UploadFactorySettings_SchreibtDatensatzUndSeriennummer()
         {
-            Model.Model model = new Model.Model();
+            Model.Model model = LadeModel("<ParameterBase xsi:type=\"ParameterFloat\"><Name>Temperatur</Name><ParaId>550</ParaId></ParameterBase>"
+                + "<ParameterBase xsi:type=\"ParameterFloat\"><Name>Stufe</Name><ParaId>226</ParaId></ParameterBase>");
+            // Der Zyklus hält beim ersten Eintrag an, bis das Hochladen das Gerät getrennt hat.
+            ManualResetEventSlim hochgeladen = new ManualResetEventSlim();
+            model.CompleteParameterList[0].PropertyChanged += (s, e) => hochgeladen.Wait();
             Device dev = Verbinde(model);
             List<string> meldungen = new List<string>();
             model.OnFactoryDatasetUploadProgressChange += (s, e) =>
@@ -32,7 +36,8 @@ namespace VelraLix.Tests
                 FactorySettingsUpdateProgress fortschritt = (FactorySettingsUpdateProgress)s;
                 meldungen.Add(fortschritt.State + " " + fortschritt.Progress.Value + "/" + fortschritt.Progress.Maximum);
             };
-            model.OnDeviceConnectionLost += (s, e) => { };
+            bool getrennt = false;
+            model.OnDeviceConnectionLost += (s, e) => getrennt = true;
             // Das Gerät meldet jede Funktion in Parameter 4 als erledigt, bis es getrennt ist.
             Thread geraet = new Thread(() =>
             {
@@ -43,6 +48,7 @@ namespace VelraLix.Tests
             geraet.Start();
 
             Assert.True(model.UploadFactorySettings(Datensatz(), "VLX250001"));
+            hochgeladen.Set();
 
             Assert.Equal(new[] { "225", "92", "1398", "1397", "950", "1700", "0" }, dev.Parameters[2000].Values.Take(7));
             Assert.Equal(new[] { "0", "1", "0", "0", "0", "0" }, dev.Parameters[2001].Values.Take(6));
@@ -53,6 +59,9 @@ namespace VelraLix.Tests
             Assert.Equal(new[] { "UPLOADING_DATA", "SAVING_SETTINGS", "RESTORING_DEFAULT", "RESTARTING_DEVICE" },
                 meldungen.Select(x => x.Split(' ')[0]).Distinct());
             Assert.Throws<InvalidOperationException>(() => dev.Parameters[4].ReadFromDevice());
+            // Der Zyklus meldet das getrennte Gerät und verwirft keinen Eintrag.
+            Assert.True(WarteBis(() => getrennt));
+            Assert.Equal(new[] { "Temperatur", "Stufe" }, model.CompleteParameterList.Select(x => x.Name));
         }
 
         [Fact]

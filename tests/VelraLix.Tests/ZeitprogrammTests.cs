@@ -91,6 +91,8 @@ namespace VelraLix.Tests
             zp.ClearSelection();
             Assert.DoesNotContain(zp.ParameterStatesSelection, x => x.Selected);
             Assert.Equal(ZpViewState_e.ZP_VIEW_STATE_DAY_SELECTION, zp.ViewState);
+            // Ohne gewählten Tag zeigt das Programm den Tag 0.
+            Assert.Same(zp.ZeitprogrammDaten.ZpType[0].Tag[0].Segment[0], zp.AktuellesSegment1);
         }
     }
 }

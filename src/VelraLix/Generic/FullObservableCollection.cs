@@ -15,8 +15,8 @@ namespace VelraLix.Generic
             : base()
         {
             // Subscribes to its own event so that every added item is hooked and every removed
-            // item is unhooked. Clear() raises Reset with no OldItems, so the items cleared that
-            // way stay subscribed.
+            // item is unhooked. Clear() raises Reset with no OldItems, so ClearItems unhooks the
+            // items it clears.
             CollectionChanged += (FullObservableCollectionCollectionChanged);
         }
 
@@ -37,9 +37,17 @@ namespace VelraLix.Generic
                 }
             }
         }
+        protected override void ClearItems()
+        {
+            foreach (T item in this)
+            {
+                item.PropertyChanged -= (ItemPropertyChanged);
+            }
+            base.ClearItems();
+        }
+
         /// <summary>
-        /// The sender is reported as both the new and the old item at its current index. IndexOf
-        /// returns -1 if the item is no longer in the collection.
+        /// The sender is reported as both the new and the old item at its current index.
         /// </summary>
         private void ItemPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
