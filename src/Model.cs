@@ -107,7 +107,7 @@ namespace VelraLix.Model
             ParaCrawler = new ParameterCrawler(dev);
 
             UpdateProcessDataTimer = new System.Timers.Timer(500);
-            UpdateProcessDataTimer.Elapsed += UpdateProcessDataTimer_Elapsed; ;
+            UpdateProcessDataTimer.Elapsed += UpdateProcessDataTimer_Elapsed;
             UpdateProcessDataTimer.AutoReset = false;
             UpdateProcessDataTimer.Start();
         }
@@ -122,46 +122,43 @@ namespace VelraLix.Model
 
                     ParaCrawler.ParameterCrawlerDoWork();
 
-                    foreach (ParameterBase responseDateTimeCrawler in CompleteParameterList)
+                    foreach (ParameterBase para in CompleteParameterList)
                     {
-                        string name = responseDateTimeCrawler.Name;
-                        aktuellerParameter = responseDateTimeCrawler;
-                        responseDateTimeCrawler.ReadFromDevice(Device, ParaCrawler);
+                        aktuellerParameter = para;
+                        para.ReadFromDevice(Device, ParaCrawler);
 
 
-                        bool? dss = responseDateTimeCrawler.GetProperty("IsOkButtonVisible") as bool?;
-
-                        bool template = true;
-                        foreach (ParameterVisibilityDependency DepTest in responseDateTimeCrawler.VisibilityDependency)
+                        bool visible = true;
+                        foreach (ParameterVisibilityDependency dep in para.VisibilityDependency)
                         {
-                            DepTest.CheckDependency(ParaCrawler, Device, IsService, IsOem);
+                            dep.CheckDependency(ParaCrawler, Device, IsService, IsOem);
 
-                            template &= DepTest.GetDependencyInfo();
+                            visible &= dep.GetDependencyInfo();
 
                         }
-                        responseDateTimeCrawler.IsElementVisible = template;
+                        para.IsElementVisible = visible;
 
 
-                        bool template2 = true;
-                        foreach (ParameterVisibilityDependency DepTest in responseDateTimeCrawler.EnabledDependency)
+                        bool enabled = true;
+                        foreach (ParameterVisibilityDependency dep in para.EnabledDependency)
                         {
-                            DepTest.CheckDependency(ParaCrawler, Device, IsService, IsOem);
+                            dep.CheckDependency(ParaCrawler, Device, IsService, IsOem);
 
-                            template2 &= DepTest.GetDependencyInfo();
+                            enabled &= dep.GetDependencyInfo();
 
                         }
-                        responseDateTimeCrawler.IsElementEnabled = template2;
+                        para.IsElementEnabled = enabled;
 
 
-                        bool template3 = true;
-                        foreach (ParameterVisibilityDependency DepTest in responseDateTimeCrawler.EnabledStyleDependency)
+                        bool enabledStyle = true;
+                        foreach (ParameterVisibilityDependency dep in para.EnabledStyleDependency)
                         {
-                            DepTest.CheckDependency(ParaCrawler, Device, IsService, IsOem);
+                            dep.CheckDependency(ParaCrawler, Device, IsService, IsOem);
 
-                            template3 &= DepTest.GetDependencyInfo();
+                            enabledStyle &= dep.GetDependencyInfo();
 
                         }
-                        responseDateTimeCrawler.IsElementEnabledStyle = template3;
+                        para.IsElementEnabledStyle = enabledStyle;
                     }
                 }
                 catch (Exception ex)
@@ -210,7 +207,7 @@ namespace VelraLix.Model
                 {
                     if (para.GetType() == typeof(ParameterInbetriebnahmeAbschluss))
                     {
-                        ParameterInbetriebnahmeAbschluss abList = para as ParameterInbetriebnahmeAbschluss;
+                        ParameterInbetriebnahmeAbschluss abschluss = para as ParameterInbetriebnahmeAbschluss;
 
                         FolderBrowserDialog folderDlg = new FolderBrowserDialog();
                         folderDlg.Description = "Speicherpfad auswählen";
@@ -220,10 +217,10 @@ namespace VelraLix.Model
                             return;
                         }
 
-                        ProtocollGenerator Generator = new ProtocollGenerator(Device, folderDlg.SelectedPath, abList);
-                        foreach (ParameterBase para2 in CompleteParameterList)
+                        ProtocollGenerator Generator = new ProtocollGenerator(Device, folderDlg.SelectedPath, abschluss);
+                        foreach (ParameterBase element in CompleteParameterList)
                         {
-                            Generator.AddParameterListElement(para2);
+                            Generator.AddParameterListElement(element);
                         }
 
                         Generator.CreateProtocollPdfAndDataset();
@@ -237,23 +234,23 @@ namespace VelraLix.Model
         {
             FactorySettingsUpdateProgress factorySettingsUpdateProgress = new FactorySettingsUpdateProgress();
 
-            bool ParameterExceptionsOccured = true;
+            bool AllParametersFound = true;
 
             ushort i = 0;
 
-            DRANOREXSerial SerialClass = new DRANOREXSerial(Serial);
+            DRANOREXSerial SerialNumber = new DRANOREXSerial(Serial);
 
-            ExportParameterData HRDataparameter = new ExportParameterData();
-            HRDataparameter.ParameterId = 1398;
-            HRDataparameter.ParameterSubId = 0;
-            if (SerialClass.HasEnthalpieHru)
-                HRDataparameter.Werkseinstellungen = 1;
+            ExportParameterData HruData = new ExportParameterData();
+            HruData.ParameterId = 1398;
+            HruData.ParameterSubId = 0;
+            if (SerialNumber.HasEnthalpieHru)
+                HruData.Werkseinstellungen = 1;
             else
-                HRDataparameter.Werkseinstellungen = 0;
+                HruData.Werkseinstellungen = 0;
 
 
             ExportParameterData PreHeaterData = new ExportParameterData();
-            if (SerialClass.HasPreHeaterOnSSR)
+            if (SerialNumber.HasPreHeaterOnSSR)
                 PreHeaterData.Werkseinstellungen = 1;
             else
                 PreHeaterData.Werkseinstellungen = 0;
@@ -263,7 +260,7 @@ namespace VelraLix.Model
             ExportParameterData PostHeaterData = new ExportParameterData();
             PostHeaterData.ParameterId = 1700;
             PostHeaterData.ParameterSubId = 0;
-            if (SerialClass.HasPostHeaterOnSSR)
+            if (SerialNumber.HasPostHeaterOnSSR)
                 PostHeaterData.Werkseinstellungen = 1;
             else
                 PostHeaterData.Werkseinstellungen = 0;
@@ -271,17 +268,17 @@ namespace VelraLix.Model
             ExportParameterData PostHeaterDataZP1 = new ExportParameterData();
             PostHeaterDataZP1.ParameterId = 950;
             PostHeaterDataZP1.ParameterSubId = 0;
-            if (SerialClass.HasPostHeaterOnZP1)
+            if (SerialNumber.HasPostHeaterOnZP1)
                 PostHeaterDataZP1.Werkseinstellungen = 1;
             else
                 PostHeaterDataZP1.Werkseinstellungen = 0;
 
-            Data.ParameterData.Add(HRDataparameter);
+            Data.ParameterData.Add(HruData);
             Data.ParameterData.Add(PreHeaterData);
             Data.ParameterData.Add(PostHeaterDataZP1);
             Data.ParameterData.Add(PostHeaterData);
 
-            ParameterExceptionsOccured = ParameterExceptionsOccured
+            AllParametersFound = AllParametersFound
                     & (Device.Parameters.TryGetValue(2003, out Parameter upgrade))
                     & (Device.Parameters.TryGetValue(2004, out Parameter datasetValueNumber))
                     & (Device.Parameters.TryGetValue(2000, out Parameter datasetParaIdList))
@@ -292,7 +289,7 @@ namespace VelraLix.Model
 
             OnFactoryDatasetUploadProgressChange(factorySettingsUpdateProgress, EventArgs.Empty);
 
-            if (ParameterExceptionsOccured)
+            if (AllParametersFound)
             {
                 byte NumberOfDataSets = datasetValueNumber.ReadFromDevice<byte>(0);
 
@@ -445,7 +442,7 @@ namespace VelraLix.Model
         /// <summary>
         /// Schreibt das Model in eine XML-Datei
         /// </summary>
-        /// <param name="path">Der Index Speicherpfad</param>
+        /// <param name="path">Der Speicherpfad</param>
         public void WriteToFile(string path)
         {
             using (TextWriter WriteFileStream = new StreamWriter(path, false, System.Text.Encoding.Default))
@@ -460,7 +457,7 @@ namespace VelraLix.Model
         /// Liest ein Model von einer XML-Datei
         /// </summary>
         /// <param name="path">Der Datei Pfad</param>
-        /// <returns>Ein Index-Model</returns>
+        /// <returns>Das gelesene Model</returns>
         public static Model ReadFromFile(string path)
         {
             Model newModel = new Model();
@@ -478,11 +475,11 @@ namespace VelraLix.Model
                 ZipArchive archive = new ZipArchive(new CryptoStream(readFileStream, crypt.CreateDecryptor(), CryptoStreamMode.Read), ZipArchiveMode.Read);
                 foreach (var entry in archive.Entries)
                 {
-                   StreamReader test2 = new StreamReader(new MemoryStream(new BinaryReader(entry.Open()).ReadBytes(((int)entry.Length))),System.Text.Encoding.UTF7);
+                   StreamReader reader = new StreamReader(new MemoryStream(new BinaryReader(entry.Open()).ReadBytes(((int)entry.Length))),System.Text.Encoding.UTF7);
                 
-                System.Xml.Serialization.XmlSerializer VistaserializerRead = new System.Xml.Serialization.XmlSerializer(typeof(Model));
-                Model newModelPart = (Model)VistaserializerRead.Deserialize(test2);
-                test2.Close();
+                System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(Model));
+                Model newModelPart = (Model)serializer.Deserialize(reader);
+                reader.Close();
 
                 foreach (ParameterBase para in newModelPart.CompleteParameterList)
                 {
@@ -525,28 +522,28 @@ namespace VelraLix.Model
         {
             Model newModel = new Model();
 
-            var dirs = new List<string>();
+            var files = new List<string>();
 
-            dirs.AddRange(Directory.GetFiles(path));
+            files.AddRange(Directory.GetFiles(path));
 
             try
             {
 
                 string currentFile;
 
-                foreach (string dir in dirs)
+                foreach (string file in files)
                 {
-                    FileInfo fi = new FileInfo(dir);
+                    FileInfo fi = new FileInfo(file);
                     if (fi.Extension.Equals(".xml"))
                     {
-                        using (FileStream readFileStream = new FileStream(dir, FileMode.Open, FileAccess.Read))
+                        using (FileStream readFileStream = new FileStream(file, FileMode.Open, FileAccess.Read))
                         {
                             currentFile = readFileStream.Name;
                             bool error = false;
-                            System.Xml.Serialization.XmlSerializer VistaserializerRead = new System.Xml.Serialization.XmlSerializer(typeof(Model));
+                            System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(Model));
                             try
                             {
-                                Model newModelPart = (Model)VistaserializerRead.Deserialize(readFileStream);
+                                Model newModelPart = (Model)serializer.Deserialize(readFileStream);
 
                                 foreach (ParameterBase para in newModelPart.CompleteParameterList)
                                 {
@@ -611,7 +608,7 @@ namespace VelraLix.Model
                     {
                         DirectoryInfo di = new DirectoryInfo(dir);
 
-                        if (!((System.Enum)di.Attributes).HasFlag((System.Enum)FileAttributes.Hidden))
+                        if (!di.Attributes.HasFlag(FileAttributes.Hidden))
                         {
 
                             var files = new List<string>();
@@ -646,7 +643,7 @@ namespace VelraLix.Model
                                     FileInfo fi = new FileInfo(files[fileInt]);
 
 
-                                    if (!((System.Enum)fi.Attributes).HasFlag((System.Enum)FileAttributes.Hidden))
+                                    if (!fi.Attributes.HasFlag(FileAttributes.Hidden))
                                     {
                                         if (fi.Extension.Equals(".pdf"))
                                         {
@@ -666,15 +663,15 @@ namespace VelraLix.Model
                                             newPara.EnabledStyleDependency.Add(alwaysVisible);
                                             newPara.VisibilityDependency.Add(alwaysVisible);
                                             newPara.ParameterStates = new List<ParameterValueState>();
-                                            ParameterValueState Pvs = new ParameterValueState();
-                                            ParameterValueState Pvs2 = new ParameterValueState();
-                                            Pvs.Key = files[fileInt];
-                                             Pvs2.Key = "";
-                                            Pvs2.Value = App.Instance.TryFindResource("nein") as string;
+                                            ParameterValueState stateJa = new ParameterValueState();
+                                            ParameterValueState stateNein = new ParameterValueState();
+                                            stateJa.Key = files[fileInt];
+                                             stateNein.Key = "";
+                                            stateNein.Value = App.Instance.TryFindResource("nein") as string;
 
-                                            Pvs.Value = App.Instance.TryFindResource("ja") as string;
-                                            newPara.ParameterStates.Add(Pvs);
-                                            newPara.ParameterStates.Add(Pvs2);
+                                            stateJa.Value = App.Instance.TryFindResource("ja") as string;
+                                            newPara.ParameterStates.Add(stateJa);
+                                            newPara.ParameterStates.Add(stateNein);
                                             newModel.CompleteParameterList.Add(newPara);
 
                                         }
