@@ -184,12 +184,12 @@ namespace VelraLix.Model
             {
                 // SensorName is matched against integer-parsed keys. Unparseable keys become 0, so
                 // SensorName 0 matches the first such key. No match shows "-".
-                foreach (ParameterValueState i in SensorTypesListed)
+                foreach (ParameterValueState state in SensorTypesListed)
                 {
-                    int i_ID = 0;
-                    int.TryParse(i.Key, out i_ID);
-                    if (SensorName == i_ID)
-                        return i.Value;
+                    int id = 0;
+                    int.TryParse(state.Key, out id);
+                    if (SensorName == id)
+                        return state.Value;
                 }
                 return "-";
             }
@@ -384,10 +384,10 @@ namespace VelraLix.Model
             // The learn state is always taken from 981, sub 0, whatever ParaId is.
             string learnStateString = crawler.RawValue(981, 0);
 
-            byte byte_learnStateString = (byte)EnOceanLearnState_e.e_EOL_STATE_OFF;
+            byte learnStateValue = (byte)EnOceanLearnState_e.e_EOL_STATE_OFF;
             // On a parse failure TryParse stores 0, replacing the value assigned above.
-            byte.TryParse(learnStateString, out byte_learnStateString);
-            LearnState = byte_learnStateString;
+            byte.TryParse(learnStateString, out learnStateValue);
+            LearnState = learnStateValue;
             // Any state other than OFF, errors included, counts as learn mode active.
             if (LearnState == (byte)EnOceanLearnState_e.e_EOL_STATE_OFF)
                 this.IsLearnmodeActive = false;

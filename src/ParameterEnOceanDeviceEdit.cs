@@ -26,7 +26,7 @@ namespace VelraLix.Model
         public ParameterValueState SelectedSensorValue { get; set; }
         public List<ParameterValueState> SensorTypesListed { get; set; }
 
-        #region EditDevLists selON
+        #region EditDevLists
         private byte _sensorName;                               //0
         public byte SensorName
         {
@@ -50,11 +50,11 @@ namespace VelraLix.Model
         {
             get
             {
-                foreach (ParameterValueState Item in this.SensorTypesListed) 
+                foreach (ParameterValueState item in this.SensorTypesListed) 
                 {
-                    int a = 0;
-                    int.TryParse(Item.Key, out a);
-                    if (SensorName == a) return Item.Value;
+                    int key = 0;
+                    int.TryParse(item.Key, out key);
+                    if (SensorName == key) return item.Value;
                 }
                 return "-";
             }
@@ -269,7 +269,7 @@ namespace VelraLix.Model
             }
         }
 
-        #endregion ...EditDevLists selON
+        #endregion EditDevLists
 
 
         public override String Value
@@ -287,32 +287,32 @@ namespace VelraLix.Model
         public override void ReadFromDevice(Device dev, ParameterCrawler crawler)
         {
             crawler.ReadFromDevice(987);
-            this.DeviceId = crawler.ReadFromDevice<UInt32>((UInt16)987, this.SubId);
+            this.DeviceId = crawler.ReadFromDevice<UInt32>(987, this.SubId);
 
             crawler.ReadFromDevice(988);
             crawler.ReadFromDevice(989);
             crawler.ReadFromDevice(990);
-            this.eepRORG = crawler.ReadFromDevice<Byte>((UInt16)988, this.SubId); 
-            this.eepFUNC = crawler.ReadFromDevice<Byte>((UInt16)989, this.SubId); 
-            this.eepTYP = crawler.ReadFromDevice<Byte>((UInt16)990, this.SubId);
+            this.eepRORG = crawler.ReadFromDevice<Byte>(988, this.SubId); 
+            this.eepFUNC = crawler.ReadFromDevice<Byte>(989, this.SubId); 
+            this.eepTYP = crawler.ReadFromDevice<Byte>(990, this.SubId);
 
             crawler.ReadFromDevice(991);
-            this.SensorName = crawler.ReadFromDevice<Byte>((UInt16)991, this.SubId);
+            this.SensorName = crawler.ReadFromDevice<Byte>(991, this.SubId);
 
             crawler.ReadFromDevice(995);
             // Parameter 995 packs both measurement types into one byte. The low nibble is type 1
             // and the high nibble is type 2, e.g. 0x42 gives type 1 = 2 and type 2 = 4.
-            byte msr = crawler.ReadFromDevice<Byte>((UInt16)995, this.SubId);
+            byte msr = crawler.ReadFromDevice<Byte>(995, this.SubId);
             this.Measurement1Type = (UInt32)((msr >> 0) & 0xF);
             this.Measurement2Type = (UInt32)((msr >> 4) & 0xF);
 
             crawler.ReadFromDevice(993);
             crawler.ReadFromDevice(994);
-            this.Measurement1Value = crawler.ReadFromDevice<float>((UInt16)993, this.SubId);
-            this.Measurement2Value = crawler.ReadFromDevice<float>((UInt16)994, this.SubId);
+            this.Measurement1Value = crawler.ReadFromDevice<float>(993, this.SubId);
+            this.Measurement2Value = crawler.ReadFromDevice<float>(994, this.SubId);
 
             crawler.ReadFromDevice(992);
-            this.DeviceStatus = crawler.ReadFromDevice<Byte>((UInt16)992, this.SubId);
+            this.DeviceStatus = crawler.ReadFromDevice<Byte>(992, this.SubId);
 
             // Both strings read parameters again through the crawler: 980 and 987 for the name,
             // and 980, 995, 993 and 994 for the value.
@@ -390,14 +390,14 @@ namespace VelraLix.Model
         private String CreateActNameStringEnOcean(Device dev, UInt16 SubId, ParameterCrawler crawler)
         {
             crawler.ReadFromDevice(980);
-            String s_index = crawler.RawValue(980);
-            UInt16 index = 0;
+            String sensorCountText = crawler.RawValue(980);
+            UInt16 sensorCount = 0;
             // An empty or non-numeric 980 value parses to 0 and is treated the same as 0.
-            UInt16.TryParse(s_index, out index);
-            if (index > 0)
+            UInt16.TryParse(sensorCountText, out sensorCount);
+            if (sensorCount > 0)
             {
                 crawler.ReadFromDevice(987);
-                uint devId = crawler.ReadFromDevice<UInt32>((UInt16)987, SubId);
+                uint devId = crawler.ReadFromDevice<UInt32>(987, SubId);
                 if (devId > 0)
                 {
                     return String.Format((App.Instance.TryFindResource("DeviceID") as String) + " {0:X8}", devId);
@@ -412,32 +412,32 @@ namespace VelraLix.Model
         private String CreateActValueStringEnOcean(Device dev, UInt16 SubId, ParameterCrawler crawler)
         {
             crawler.ReadFromDevice(980);
-            String s_index = crawler.RawValue(980);
-            UInt16 index = 0;
-            UInt16.TryParse(s_index, out index);
+            String sensorCountText = crawler.RawValue(980);
+            UInt16 sensorCount = 0;
+            UInt16.TryParse(sensorCountText, out sensorCount);
             String act = "Typ:";
-            if (index > 0)
+            if (sensorCount > 0)
             {
                 crawler.ReadFromDevice(995);
                 crawler.ReadFromDevice(993);
                 crawler.ReadFromDevice(994);
-                byte msr = crawler.ReadFromDevice<Byte>((UInt16)995, SubId);
-                UInt32 MeasurType1 = (UInt32)((msr >> 0) & 0xF);
-                UInt32 MeasurType2 = (UInt32)((msr >> 4) & 0xF);
+                byte msr = crawler.ReadFromDevice<Byte>(995, SubId);
+                UInt32 measurement1Type = (UInt32)((msr >> 0) & 0xF);
+                UInt32 measurement2Type = (UInt32)((msr >> 4) & 0xF);
 
                 // A nibble can be 0 to 15. A value of 7 or more in either nibble makes the whole
                 // value string "".
-                if (MeasurType1 >= 7)
+                if (measurement1Type >= 7)
                 {
                     return "";
                 }
-                else if (MeasurType2 >= 7)
+                else if (measurement2Type >= 7)
                 {
                     return "";
                 }
                 else
                 {
-                    switch ((EnOceanDeviceType_e)MeasurType1)
+                    switch ((EnOceanDeviceType_e)measurement1Type)
                     {
                         // These types add no label. For type 2 they also add no separator.
                         case EnOceanDeviceType_e.ENOCEAN_DEVICE_UNKNOWN0:
@@ -459,7 +459,7 @@ namespace VelraLix.Model
                             act = string.Format("{0}{1}", act, "T");
                             break;
                     }
-                    switch ((EnOceanDeviceType_e)MeasurType2)
+                    switch ((EnOceanDeviceType_e)measurement2Type)
                     {
                         case EnOceanDeviceType_e.ENOCEAN_DEVICE_UNKNOWN0:
                         case EnOceanDeviceType_e.ENOCEAN_DEVICE_UNKNOWN6:

@@ -70,10 +70,10 @@ namespace VelraLix.Model
                 // 6 - VOCId
                 foreach (var item in SensorTypesListed)
                 {
-                    // If TryParse fails, test stays 0.
-                    int test = 0;
-                    int.TryParse(item.Key, out test);
-                    if (SensorName == test) 
+                    // If TryParse fails, key stays 0.
+                    int key = 0;
+                    int.TryParse(item.Key, out key);
+                    if (SensorName == key) 
                     {
                         return item.Value;
                     }
@@ -158,11 +158,7 @@ namespace VelraLix.Model
         {
             get
             {
-                string string1 = eepRORG.ToString("X2");
-                string string2 = eepFUNC.ToString("X2");
-                string string3 = eepTYP.ToString("X2");
-                string all = string1 + "    " + string2 + "    " + string3;
-                return all;
+                return eepRORG.ToString("X2") + "    " + eepFUNC.ToString("X2") + "    " + eepTYP.ToString("X2");
             }
         }
         public UInt32 Measurement1Type
@@ -355,9 +351,9 @@ namespace VelraLix.Model
         String CreateActNameStringEnOcean(Device dev, UInt16 SubId, ParameterCrawler crawler)
         {
             crawler.ReadFromDevice(980);
-            string test = crawler.RawValue(980, 0);
+            string sensorCountText = crawler.RawValue(980, 0);
             ushort sensorCount = 0;
-            ushort.TryParse(test, out sensorCount);
+            ushort.TryParse(sensorCountText, out sensorCount);
             if (sensorCount > 0)
             {
                 crawler.ReadFromDevice(987);
@@ -407,9 +403,9 @@ namespace VelraLix.Model
         String CreateActValueStringEnOcean(Device dev, UInt16 SubId, ParameterCrawler crawler)
         {
             crawler.ReadFromDevice(980);
-            string test = crawler.RawValue(980, 0);
+            string sensorCountText = crawler.RawValue(980, 0);
             ushort sensorCount = 0;
-            ushort.TryParse(test, out sensorCount);
+            ushort.TryParse(sensorCountText, out sensorCount);
             string sensorTypeString = App.Instance.TryFindResource("EnOceanType") as string;
             if (sensorCount > 0)
             {
@@ -417,11 +413,11 @@ namespace VelraLix.Model
                 crawler.ReadFromDevice(993);
                 crawler.ReadFromDevice(994);
                 // The status byte is read at the slot index the identifier selects.
-                var readOnlyParameterEnOceanDeviceStatus = crawler.ReadFromDevice<byte>(995, SubId);
+                var measurementTypes = crawler.ReadFromDevice<byte>(995, SubId);
                 // The low nibble holds the first measurement type and the high nibble the second.
                 // For example 0x42 gives type 2 and type 4.
-                UInt32 measurement1Type = readOnlyParameterEnOceanDeviceStatus & 0x0Fu;
-                UInt32 measurement2Type = ((UInt32)readOnlyParameterEnOceanDeviceStatus >> 4) & 0x0F;
+                UInt32 measurement1Type = measurementTypes & 0x0Fu;
+                UInt32 measurement2Type = ((UInt32)measurementTypes >> 4) & 0x0F;
                 // Nibbles 7 to 15 lie outside the known range 0 to 6, so the whole label becomes
                 // empty.
                 if (measurement1Type >= 7) return "";
@@ -429,19 +425,19 @@ namespace VelraLix.Model
                 switch ((EnOceanDeviceType_e)measurement1Type)
                 {
                     case EnOceanDeviceType_e.ENOCEAN_DEVICE_CO2:
-                        sensorTypeString = String.Format("{0}{1}", sensorTypeString, App.Instance.TryFindResource("CO2") as string); ;
+                        sensorTypeString = String.Format("{0}{1}", sensorTypeString, App.Instance.TryFindResource("CO2") as string);
                         break;
                     case EnOceanDeviceType_e.ENOCEAN_DEVICE_RF:
-                        sensorTypeString = String.Format("{0}{1}", sensorTypeString, App.Instance.TryFindResource("rF") as string); ;
+                        sensorTypeString = String.Format("{0}{1}", sensorTypeString, App.Instance.TryFindResource("rF") as string);
                         break;
                     case EnOceanDeviceType_e.ENOCEAN_DEVICE_VOC:
-                        sensorTypeString = String.Format("{0}{1}", sensorTypeString, App.Instance.TryFindResource("VOC") as string); ;
+                        sensorTypeString = String.Format("{0}{1}", sensorTypeString, App.Instance.TryFindResource("VOC") as string);
                         break;
                     case EnOceanDeviceType_e.ENOCEAN_DEVICE_TASTER:
-                        sensorTypeString = String.Format("{0}{1}", sensorTypeString, App.Instance.TryFindResource("EnOceanTaster") as string); ;
+                        sensorTypeString = String.Format("{0}{1}", sensorTypeString, App.Instance.TryFindResource("EnOceanTaster") as string);
                         break;
                     case EnOceanDeviceType_e.ENOCEAN_DEVICE_TEMPERATUR:
-                        sensorTypeString = String.Format("{0}{1}", sensorTypeString, "T"); ;
+                        sensorTypeString = String.Format("{0}{1}", sensorTypeString, "T");
                         break;
                     case EnOceanDeviceType_e.ENOCEAN_DEVICE_UNKNOWN0:
                     case EnOceanDeviceType_e.ENOCEAN_DEVICE_UNKNOWN6:
@@ -453,19 +449,19 @@ namespace VelraLix.Model
                     case EnOceanDeviceType_e.ENOCEAN_DEVICE_UNKNOWN0:
                         break;
                     case EnOceanDeviceType_e.ENOCEAN_DEVICE_CO2:
-                        sensorTypeString = String.Format("{0}    {1}", sensorTypeString, App.Instance.TryFindResource("CO2") as string); ;
+                        sensorTypeString = String.Format("{0}    {1}", sensorTypeString, App.Instance.TryFindResource("CO2") as string);
                         break;
                     case EnOceanDeviceType_e.ENOCEAN_DEVICE_RF:
-                        sensorTypeString = String.Format("{0}    {1}", sensorTypeString, App.Instance.TryFindResource("rF") as string); ;
+                        sensorTypeString = String.Format("{0}    {1}", sensorTypeString, App.Instance.TryFindResource("rF") as string);
                         break;
                     case EnOceanDeviceType_e.ENOCEAN_DEVICE_VOC:
-                        sensorTypeString = String.Format("{0}    {1}", sensorTypeString, App.Instance.TryFindResource("VOC") as string); ;
+                        sensorTypeString = String.Format("{0}    {1}", sensorTypeString, App.Instance.TryFindResource("VOC") as string);
                         break;
                     case EnOceanDeviceType_e.ENOCEAN_DEVICE_TASTER:
-                        sensorTypeString = String.Format("{0}    {1}", sensorTypeString, App.Instance.TryFindResource("EnOceanTaster") as string); ;
+                        sensorTypeString = String.Format("{0}    {1}", sensorTypeString, App.Instance.TryFindResource("EnOceanTaster") as string);
                         break;
                     case EnOceanDeviceType_e.ENOCEAN_DEVICE_TEMPERATUR:
-                        sensorTypeString = String.Format("{0}    {1}", sensorTypeString, "T"); ;
+                        sensorTypeString = String.Format("{0}    {1}", sensorTypeString, "T");
                         break;
                     case EnOceanDeviceType_e.ENOCEAN_DEVICE_UNKNOWN6:
                     default:
@@ -495,17 +491,17 @@ namespace VelraLix.Model
             crawler.ReadFromDevice(991);
             SensorName = crawler.ReadFromDevice<byte>(991, SubId);
             crawler.ReadFromDevice(995);
-            var readOnlyParameterEnOceanDeviceStatus = crawler.ReadFromDevice<byte>(995, SubId);
-            Measurement1Type = readOnlyParameterEnOceanDeviceStatus & 0x0Fu;
-            Measurement2Type = ((UInt32)readOnlyParameterEnOceanDeviceStatus >> 4) & 0x0F;
+            var measurementTypes = crawler.ReadFromDevice<byte>(995, SubId);
+            Measurement1Type = measurementTypes & 0x0Fu;
+            Measurement2Type = ((UInt32)measurementTypes >> 4) & 0x0F;
             crawler.ReadFromDevice(993);
             crawler.ReadFromDevice(994);
             Measurement1Value = crawler.ReadFromDevice<float>(993, SubId);
             Measurement2Value = crawler.ReadFromDevice<float>(994, SubId);
             crawler.ReadFromDevice(992);
             DeviceStatus = crawler.ReadFromDevice<byte>(992, SubId);
-            string vstring = CreateValueString(Identifier, dev,crawler);
-            string nstring = CreateNameString(Identifier, dev, crawler);
+            string newValue = CreateValueString(Identifier, dev,crawler);
+            string newName = CreateNameString(Identifier, dev, crawler);
             // There is no WPF application, for example in tests, so there is no dispatcher and
             // both assignments are skipped.
             if (Application.Current != null)
@@ -514,8 +510,8 @@ namespace VelraLix.Model
                 {
                     // Exceptions from the dispatcher, for example during shutdown, are swallowed,
                     // so RawValue and Name may keep their old values.
-                    Application.Current.Dispatcher.Invoke(new System.Action(() => { RawValue = vstring ; }));
-                    Application.Current.Dispatcher.Invoke(new System.Action(() => { Name = nstring; }));
+                    Application.Current.Dispatcher.Invoke(() => { RawValue = newValue; });
+                    Application.Current.Dispatcher.Invoke(() => { Name = newName; });
                 }
                 catch
                 {

@@ -195,18 +195,18 @@ namespace VelraLix.Model
         {
             crawler.ReadFromDevice(250);
             crawler.ReadFromDevice(251);
-            string SensorValue1 = crawler.RawValue(250, SubId);
-            string SensorValue2 = crawler.RawValue(251, SubId);
+            string SensorSollString = crawler.RawValue(250, SubId);
+            string SensorTypeString = crawler.RawValue(251, SubId);
 
             UInt16 sensor_soll;
             // A failed parse leaves 0, so an unreadable entry counts as an empty slot and falls
             // through to FallbackValue.
-            UInt16.TryParse(SensorValue1, out sensor_soll);
+            UInt16.TryParse(SensorSollString, out sensor_soll);
 
             if (sensor_soll > 0)
             {
                 UInt16 sensor_type;
-                UInt16.TryParse(SensorValue2, out sensor_type);
+                UInt16.TryParse(SensorTypeString, out sensor_type);
                 // The type-specific label is only used while the element is shown in its enabled
                 // style; otherwise FallbackValue is returned.
                 if (IsElementEnabledStyle)
@@ -242,18 +242,18 @@ namespace VelraLix.Model
         /// </summary>
         private string CreateActNameStringEnOcean(Device dev, UInt16 SubId, ParameterCrawler crawler)
         {
-            crawler.ReadFromDevice((UInt16)980);
-            string SensorValue = crawler.RawValue(980, 0);
+            crawler.ReadFromDevice(980);
+            string SensorCountString = crawler.RawValue(980, 0);
 
-            UInt16 enoadevices;
-            UInt16.TryParse(SensorValue, out enoadevices);
+            UInt16 sensorCount;
+            UInt16.TryParse(SensorCountString, out sensorCount);
 
-            if (enoadevices > 0)
+            if (sensorCount > 0)
             {
-                crawler.ReadFromDevice((UInt16)987);
+                crawler.ReadFromDevice(987);
 
                 // The ID is read at the slot index passed in.
-                uint sensorId = crawler.ReadFromDevice<uint>((UInt16)987, SubId);
+                uint sensorId = crawler.ReadFromDevice<uint>(987, SubId);
 
                 if (sensorId > 0)
                 {
@@ -274,12 +274,12 @@ namespace VelraLix.Model
             crawler.ReadFromDevice(250);
             crawler.ReadFromDevice(251);
             crawler.ReadFromDevice(255);
-            string SensorValue1 = crawler.RawValue(250, SubId);
-            string SensorValue2 = crawler.RawValue(251, SubId);
+            string SensorSollString = crawler.RawValue(250, SubId);
+            string SensorTypeString = crawler.RawValue(251, SubId);
             string SensorRoom = crawler.RawValue(255, SubId);
 
             UInt16 sensor_soll;
-            UInt16.TryParse(SensorValue1, out sensor_soll);
+            UInt16.TryParse(SensorSollString, out sensor_soll);
 
             UInt16 sensor_benennung;
             // An unparsable room code becomes 0, which resolves to the first room entry rather
@@ -288,9 +288,9 @@ namespace VelraLix.Model
 
             if (sensor_soll > 0)
             {
-                float dwert = 0.0f;
+                float messwert = 0.0f;
                 UInt16 sensor_type;
-                UInt16.TryParse(SensorValue2, out sensor_type);
+                UInt16.TryParse(SensorTypeString, out sensor_type);
                 // Each sensor type reads its own measurement parameter: 270 for CO2, 272 for
                 // humidity, 274 for VOC, 259 for the digital input.
                 switch ((SensorTyp_e)sensor_type)
@@ -298,30 +298,30 @@ namespace VelraLix.Model
                     case SensorTyp_e.SENSOR_TYP_CO2:
                         {
                             crawler.ReadFromDevice(270);
-                            float.TryParse(crawler.RawValue(270, SubId), out dwert);
+                            float.TryParse(crawler.RawValue(270, SubId), out messwert);
                             // "{1:0.}" rounds to a whole number, so 612.6 shows as "613ppm"; the
                             // room text and reading are separated by two spaces.
-                            return string.Format("{0}  {1:0.}ppm", CreateRoomString(sensor_benennung), dwert);
+                            return string.Format("{0}  {1:0.}ppm", CreateRoomString(sensor_benennung), messwert);
                         }
                     case SensorTyp_e.SENSOR_TYP_RF:
                         {
                             crawler.ReadFromDevice(272);
-                            float.TryParse(crawler.RawValue(272, SubId), out dwert);
-                            return string.Format("{0}  {1:0.}%", CreateRoomString(sensor_benennung), dwert);
+                            float.TryParse(crawler.RawValue(272, SubId), out messwert);
+                            return string.Format("{0}  {1:0.}%", CreateRoomString(sensor_benennung), messwert);
                         }
                     case SensorTyp_e.SENSOR_TYP_VOC:
                         {
                             crawler.ReadFromDevice(274);
-                            float.TryParse(crawler.RawValue(274, SubId), out dwert);
-                            return string.Format("{0}  {1:0.}ppm", CreateRoomString(sensor_benennung), dwert);
+                            float.TryParse(crawler.RawValue(274, SubId), out messwert);
+                            return string.Format("{0}  {1:0.}ppm", CreateRoomString(sensor_benennung), messwert);
                         }
                     case SensorTyp_e.SENSOR_TYP_DIGITAL:
                         {
                             crawler.ReadFromDevice(259);
-                            float.TryParse(crawler.RawValue(259, SubId), out dwert);
+                            float.TryParse(crawler.RawValue(259, SubId), out messwert);
                             // Any positive input value counts as active; zero, negative or
                             // unparsable values show as inactive.
-                            if (dwert > 0)
+                            if (messwert > 0)
                             {
                                 return string.Format("{0} {1}", App.Instance.TryFindResource("Digital") as string, App.Instance.TryFindResource("aktiv"));
                             }
@@ -342,21 +342,21 @@ namespace VelraLix.Model
         /// </summary>
         private string CreateActValueStringEnOcean(Device dev, UInt16 SubId, ParameterCrawler crawler)
         {
-            crawler.ReadFromDevice((UInt16)980);
-            string SensorValue = crawler.RawValue(980, 0);
+            crawler.ReadFromDevice(980);
+            string SensorCountString = crawler.RawValue(980, 0);
 
-            UInt16 enoadevices;
-            UInt16.TryParse(SensorValue, out enoadevices);
+            UInt16 sensorCount;
+            UInt16.TryParse(SensorCountString, out sensorCount);
 
             string devtypestr = "Typ:";
 
-            if (enoadevices > 0)
+            if (sensorCount > 0)
             {
                 // Parameters 993 and 994 are fetched here but their values are not used in the
                 // text.
-                crawler.ReadFromDevice((UInt16)995);
-                crawler.ReadFromDevice((UInt16)993);
-                crawler.ReadFromDevice((UInt16)994);
+                crawler.ReadFromDevice(995);
+                crawler.ReadFromDevice(993);
+                crawler.ReadFromDevice(994);
 
                 // As with the ID, the type byte is read at the slot index passed in.
                 byte devtype = crawler.ReadFromDevice<byte>(995, SubId);
