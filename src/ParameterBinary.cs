@@ -17,9 +17,9 @@ namespace VelraLix.Model
             {
                 // Any positive number shows OnState. Zero, negative, empty or unparseable text
                 // shows OffState, e.g. "2" is on.
-                float f_RawValue = 0;
-                float.TryParse(RawValue, out f_RawValue);
-                if (f_RawValue > 0)
+                float wert = 0;
+                float.TryParse(RawValue, out wert);
+                if (wert > 0)
                     return OnState;
                 else
                     return OffState;

@@ -145,41 +145,41 @@ namespace VelraLix.Model
         /// </summary>
         private void WriteDatasetToDevice(Device dev, String Filename)
         {
-            Device tmp = Device.ReadFromFile(Filename);
+            Device datensatz = Device.ReadFromFile(Filename);
             double Amount = 0;
             Parameter syncWrite = dev.Parameters[96];
-            if (tmp == null) return;
+            if (datensatz == null) return;
 
             syncWrite.WriteToDevice("1",0);
 
-            if (tmp.Parameters.Count > 0)
+            if (datensatz.Parameters.Count > 0)
             {
                 // Every file parameter advances progress by the same share, e.g. 40 parameters
                 // gives 2.5 each. Each branch adds it once, and the end pins the bar to
                 // ProgressMax.
-                Amount = 100f / tmp.Parameters.Count;
+                Amount = 100f / datensatz.Parameters.Count;
             }
 
 
             try
             {
-                if (tmp != null && dev != null)
+                if (datensatz != null && dev != null)
                 {
-                    foreach (Parameter tmpPara in (tmp.Parameters.Values))
+                    foreach (Parameter dateiPara in datensatz.Parameters.Values)
                     {
-                        Parameter tmpParaDev;
-                        if (dev.Parameters.TryGetValue(tmpPara.ParameterID, out tmpParaDev))
+                        Parameter geraetePara;
+                        if (dev.Parameters.TryGetValue(dateiPara.ParameterID, out geraetePara))
                         {
                             // A parameter is written only if the file marks it writable, it is not on
                             // the excluded list, and it has a value for every SubId.
-                            if ((tmpPara.AccessModes & ParameterAccessMode.Write) != ParameterAccessMode.Unknown)
+                            if ((dateiPara.AccessModes & ParameterAccessMode.Write) != ParameterAccessMode.Unknown)
                             {
-                                if(tmpPara.Values == null)
+                                if(dateiPara.Values == null)
                                 {
                                     ProgressValue += Amount;
                                     continue;
                                 }
-                                if (!IsValidParameterForTransfer(tmpPara.ParameterID))
+                                if (!IsValidParameterForTransfer(dateiPara.ParameterID))
                                 {
                                     ProgressValue += Amount;
                                     continue;
@@ -187,9 +187,9 @@ namespace VelraLix.Model
                                 bool dirty = false;
                                 // A single null sub-value skips the whole parameter rather than
                                 // writing part of it.
-                                for (ushort i = 0; i < tmpPara.SubIDCount; i++)
+                                for (ushort i = 0; i < dateiPara.SubIDCount; i++)
                                 {
-                                    if (tmpPara.Values[i] == null)
+                                    if (dateiPara.Values[i] == null)
                                     {
                                         dirty = true;
                                     }
@@ -199,7 +199,7 @@ namespace VelraLix.Model
                                     ProgressValue += Amount;
                                     continue;
                                 }
-                                tmpParaDev.WriteToDevice(tmpPara.Values);
+                                geraetePara.WriteToDevice(dateiPara.Values);
 
                                 // Pauses 50 ms after each written parameter.
                                 Thread.Sleep(50);

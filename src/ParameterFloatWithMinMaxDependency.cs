@@ -40,14 +40,14 @@ namespace VelraLix.Model
             // three. Otherwise only SubId is read.
             if (this.SubIdCount > 0)
             {
-                for (ushort limit = 0; limit < this.SubIdCount; limit++)
+                for (ushort i = 0; i < this.SubIdCount; i++)
                 {
-                    if (limit != 0)
+                    if (i != 0)
                     {
                         val += "|";
                     }
 
-                    val += crawler.RawValue(this.ParaId, limit);
+                    val += crawler.RawValue(this.ParaId, i);
                 }
             }
             else
@@ -59,10 +59,10 @@ namespace VelraLix.Model
             // not set.
             if (Application.Current != null)
             {
-                Application.Current.Dispatcher.Invoke(new Action(() =>
+                Application.Current.Dispatcher.Invoke(() =>
                 {
                     this.RawValue = val;
-                }));
+                });
             }
         }
     }

@@ -80,17 +80,17 @@ namespace VelraLix.Model
             {
                 string returnString = "";
 
-                string[] mySubStrings = RawValue.Split('|');
+                string[] teile = RawValue.Split('|');
 
-                for (int i = 0; i < mySubStrings.Count(); i++)
+                for (int i = 0; i < teile.Count(); i++)
                 {
-                    UInt16 subString = 0;
-                    UInt16.TryParse(mySubStrings[i], out subString);
+                    UInt16 zahl = 0;
+                    UInt16.TryParse(teile[i], out zahl);
                     if (i != 0)
                     {
                         returnString += ".";
                     }
-                    returnString += String.Format("{0:000.}", subString);
+                    returnString += String.Format("{0:000.}", zahl);
                 }
 
                 return returnString;

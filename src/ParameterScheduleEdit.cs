@@ -1056,13 +1056,6 @@ namespace VelraLix.Model
 			ZpGraphDataSeg4Style = ZpDisplayStyle.ZpDisplayStyleNormal;
 			ZpGraphDataSeg5Style = ZpDisplayStyle.ZpDisplayStyleNormal;
 			ZpGraphDataSeg6Style = ZpDisplayStyle.ZpDisplayStyleNormal;
-
-			ZpGraphDataSeg1Style = ZpDisplayStyle.ZpDisplayStyleNormal;
-			ZpGraphDataSeg2Style = ZpDisplayStyle.ZpDisplayStyleNormal;
-			ZpGraphDataSeg3Style = ZpDisplayStyle.ZpDisplayStyleNormal;
-			ZpGraphDataSeg4Style = ZpDisplayStyle.ZpDisplayStyleNormal;
-			ZpGraphDataSeg5Style = ZpDisplayStyle.ZpDisplayStyleNormal;
-			ZpGraphDataSeg6Style = ZpDisplayStyle.ZpDisplayStyleNormal;
 		}
 	}
 }

@@ -44,8 +44,7 @@ namespace VelraLix.Model
         /// </summary>
         public ParameterValueState ActualState()
         {
-            ParameterValueState state = ParameterStates.FirstOrDefault(x => x.Key == this.RawValue);
-            return state;
+            return ParameterStates.FirstOrDefault(x => x.Key == this.RawValue);
         }
         public override void ReadFromDevice(Device dev, ParameterCrawler crawler)
         {
@@ -59,14 +58,12 @@ namespace VelraLix.Model
         public override void WriteToDevice(Device dev)
         {
             if (dev == null) return;
-            int germanIndex = ianaTimeZones.IanaTimeZone.FindIndex(x=>x == RawValue);
-            if (germanIndex >= 0)
+            int zoneIndex = ianaTimeZones.IanaTimeZone.FindIndex(x=>x == RawValue);
+            if (zoneIndex >= 0)
             {
                 // BaseUtcOffset ignores daylight saving. For example, a zone at UTC+01:00 sends 60
                 // and one at UTC-03:30 sends -210.
-                TimeSpan timeSpanbase = ianaTimeZones.timeZoneInfo[germanIndex].BaseUtcOffset;
-                var offset = 0;
-                offset = (Int32)timeSpanbase.TotalMinutes;
+                var offset = (Int32)ianaTimeZones.timeZoneInfo[zoneIndex].BaseUtcOffset.TotalMinutes;
                 // The zone name is written first, then the offset, then the daylight-saving flag.
                 dev.WriteToDevice(ParaId, SubId, RawValue);
                 dev.Parameters[5101].WriteToDevice(offset);
@@ -361,7 +358,7 @@ namespace VelraLix.Model
                 #endregion
 
                 #region DST Regel
-                else if (ianaTimeZones.timeZoneInfo[germanIndex].SupportsDaylightSavingTime == true)
+                else if (ianaTimeZones.timeZoneInfo[zoneIndex].SupportsDaylightSavingTime == true)
                 {
                     // Zones not listed above get the flag from the Windows zone's
                     // SupportsDaylightSavingTime. The listed zones are forced to 0 whatever
@@ -406,9 +403,9 @@ namespace VelraLix.Model
                 ParameterValueState state = new ParameterValueState();
                 // Looks up by DisplayName, so if two Windows zones share a display name, both
                 // resolve to the first one's IANA name.
-                var testindex = ianaTimeZones.timeZoneInfo.FindIndex(x => x.DisplayName == timezone.DisplayName);
-                state.Value = ianaTimeZones.IanaTimeZone[testindex];
-                state.Key = ianaTimeZones.IanaTimeZone[testindex];
+                var index = ianaTimeZones.timeZoneInfo.FindIndex(x => x.DisplayName == timezone.DisplayName);
+                state.Value = ianaTimeZones.IanaTimeZone[index];
+                state.Key = ianaTimeZones.IanaTimeZone[index];
                 parameterValueStates.Add(state);
             }
             // Several Windows zones can map to the same IANA name. Grouping keeps one entry per

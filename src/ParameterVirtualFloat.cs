@@ -50,7 +50,7 @@ namespace VelraLix.Model
         public override void ReadFromDevice(Device dev, Generic.ParameterCrawler crawler)
         {
             string val = CreateValueString(this.Identifier, dev, crawler);
-            string gasName = CreateNameString(this.Identifier, dev, crawler);
+            string name = CreateNameString(this.Identifier, dev, crawler);
             // Without a WPF application, RawValue and VirtualName stay unchanged, but the base
             // read still runs.
             if (System.Windows.Application.Current != null)
@@ -59,14 +59,14 @@ namespace VelraLix.Model
                 // never stops the base read below.
                 try
                 {
-                    System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                    System.Windows.Application.Current.Dispatcher.Invoke(() =>
                     {
                         this.RawValue = val;
-                    }));
-                    System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                    });
+                    System.Windows.Application.Current.Dispatcher.Invoke(() =>
                     {
-                        this.VirtualName = gasName;
-                    }));
+                        this.VirtualName = name;
+                    });
                 }
                 catch
                 {
@@ -88,30 +88,30 @@ namespace VelraLix.Model
                 float.TryParse(crawler.RawValue(552, 0), out temperatur);
                 // 16.16 fixed point: the upper 16 bits hold the whole degrees rounded down, the
                 // lower 16 bits the fraction.
-                int tvorKomma = (int)(temperatur * 65536);
-                int vKommaIntLow = (int)(tvorKomma & 0xFFFF0000);
-                int vKommaFracLow = tvorKomma & 0x0000FFFF;
+                int festkomma = (int)(temperatur * 65536);
+                int ganzzahl = (int)(festkomma & 0xFFFF0000);
+                int bruch = festkomma & 0x0000FFFF;
                 // The top two fraction bits pick a quarter. Below .25 goes to .0, .25 to .75 goes
                 // to .5, and .75 or more goes to the next whole degree, for every sign. Examples:
                 // 21.3 has fraction 0x4CCC, quarter 0x4000, so 21.5; -3.3 floors to -4 with
                 // fraction .7, quarter 0x8000, so -3.5.
-                switch (vKommaFracLow & 0xC000)
+                switch (bruch & 0xC000)
                 {
                     case 0x0000: 
-                        vKommaFracLow = 0; 
+                        bruch = 0; 
                         break;
                     case 0x4000: 
-                        vKommaFracLow = 0x8000; 
+                        bruch = 0x8000; 
                         break;
                     case 0x8000: 
-                        vKommaFracLow = 0x8000; 
+                        bruch = 0x8000; 
                         break;
                     case 0xC000: 
-                        vKommaFracLow = 0; 
-                        vKommaIntLow += 0x00010000; 
+                        bruch = 0; 
+                        ganzzahl += 0x00010000; 
                         break;
                 }
-                temperatur = ((float)vKommaIntLow + (float)vKommaFracLow) / 65536;
+                temperatur = ((float)ganzzahl + (float)bruch) / 65536;
                 // Formatted with the inherited Format string.
                 return string.Format(Format, temperatur);
 

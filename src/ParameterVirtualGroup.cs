@@ -113,7 +113,7 @@ namespace VelraLix.Model
             // so we have to fetch it again ...
 
             string RawString_AktiveSensoren = crawler.RawValue(250, SubId);
-            string RawString_MaxSensoren = crawler.RawValue(251, SubId);
+            string RawString_SensorTyp = crawler.RawValue(251, SubId);
 
             ushort v_AktiveSensoren = 0;
             // TryParse stores 0 on failure, so an unreadable entry counts as inactive.
@@ -121,10 +121,10 @@ namespace VelraLix.Model
             if (v_AktiveSensoren > 0)
             {
 
-                ushort v_MaxSensoren = 0;
-                ushort.TryParse(RawString_MaxSensoren, out v_MaxSensoren);
+                ushort v_SensorTyp = 0;
+                ushort.TryParse(RawString_SensorTyp, out v_SensorTyp);
                 // The value read from 251 at the same sub index is cast to SensorTyp_e.
-                SensorTyp_e Typ = (SensorTyp_e)v_MaxSensoren;
+                SensorTyp_e Typ = (SensorTyp_e)v_SensorTyp;
                 switch (Typ)
                 {
                     case SensorTyp_e.SENSOR_TYP_CO2:
